@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class SpikeSystemController : MonoBehaviour
+{
+    Animator reorderLogAnim;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // The GoTo methods depend on this, so they must run after Start.
+        reorderLogAnim = GetComponent<Animator>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    public void GoToWarning()
+    {
+        // A zero fade time switches to the state at once, with no blending.
+        reorderLogAnim.CrossFade("SpikeSystem_Warning", 0f);
+    }
+
+    public void GoToAtack()
+    {
+        reorderLogAnim.CrossFade("SpikeSystem_Atack", 0f);
+    }
+
+    public void GoToIdle()
+    {
+        reorderLogAnim.CrossFade("SpikeSystem_GoIdle", 0f);
+    }
+}
