@@ -201,11 +201,12 @@ public class Menu_UI : MonoBehaviour {
     public void SwitchSoundSettings() {
         if (soundToggle.isOn) {
             PlayerPrefs.SetInt("Sound",1);
-            SoundClick(buttonSound);
         } else {
             PlayerPrefs.SetInt("Sound", 0);
         }
         CheckSound();
+        // After CheckSound, so the click source is already enabled when sound is turned on.
+        SoundClick(buttonSound);
     }
     public void OpenSettingsWin(bool isOpen) {
 
