@@ -121,9 +121,8 @@ public class LevelsManager : MonoBehaviour
         if(Input.GetMouseButton(0)) {
             Vector2 currentPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             if(!tap) {
-                // A vertical move of more than 0.25 world units turns the touch into a drag; it
-                // compares absolute Y values, not the signed difference.
-                if (Mathf.Abs(Mathf.Abs(lastPoint.y) - Mathf.Abs(currentPoint.y)) > 0.25f)
+                // A vertical move of more than 0.25 world units turns the touch into a drag.
+                if (Mathf.Abs(lastPoint.y - currentPoint.y) > 0.25f)
                 {
                     tap = true;
                 }
