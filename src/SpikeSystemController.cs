@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class SpikeSystemController : MonoBehaviour
 {
-    Animator reorderLogAnim;
+    Animator anim;
     // Start is called before the first frame update
     void Start()
     {
         // The GoTo methods depend on this, so they must run after Start.
-        reorderLogAnim = GetComponent<Animator>();
+        anim = GetComponent<Animator>();
     }
 
     // Update is called once per frame
@@ -18,16 +18,16 @@ public class SpikeSystemController : MonoBehaviour
     public void GoToWarning()
     {
         // A zero fade time switches to the state at once, with no blending.
-        reorderLogAnim.CrossFade("SpikeSystem_Warning", 0f);
+        anim.CrossFade("SpikeSystem_Warning", 0f);
     }
 
     public void GoToAtack()
     {
-        reorderLogAnim.CrossFade("SpikeSystem_Atack", 0f);
+        anim.CrossFade("SpikeSystem_Atack", 0f);
     }
 
     public void GoToIdle()
     {
-        reorderLogAnim.CrossFade("SpikeSystem_GoIdle", 0f);
+        anim.CrossFade("SpikeSystem_GoIdle", 0f);
     }
 }
