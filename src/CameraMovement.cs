@@ -48,7 +48,7 @@ public class CameraMovement : MonoBehaviour
             int randomColorsCount = 0;
             // Write index into randomColors; it only advances on unlocked colours, so the array
             // fills with no gaps.
-            int oper = 0;
+            int randomColorsIndex = 0;
 
             // Create colors array:
             for(int i = 0; i < colors.Length; i++) {
@@ -66,8 +66,8 @@ public class CameraMovement : MonoBehaviour
                 // If this color is available:
                 if (PlayerPrefs.GetInt("Color_" + i) == 1)
                 {
-                    randomColors[oper] = colors[i];
-                    oper++;
+                    randomColors[randomColorsIndex] = colors[i];
+                    randomColorsIndex++;
                 }
             }
             // colors is emptied in random mode; code after this point must read randomColors.
