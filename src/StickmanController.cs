@@ -259,11 +259,9 @@ public class StickmanController : MonoBehaviour {
     /// with only rotation locked.
     /// </summary>
     IEnumerator ElectroStrikeTimer() {
-        var rbcs = RigidbodyConstraints2D.FreezeAll;
-        rb.constraints = rbcs;
+        rb.constraints = RigidbodyConstraints2D.FreezeAll;
         yield return new WaitForSeconds(0.8f);
-        var rbcs2 = RigidbodyConstraints2D.FreezeRotation;
-        rb.constraints = rbcs2;
+        rb.constraints = RigidbodyConstraints2D.FreezeRotation;
     }
     /// <summary>
     /// загрузка головы
