@@ -17,7 +17,7 @@ public class FPS : MonoBehaviour
         {
             fps = 1.0f / Time.deltaTime;
             // The result is truncated to a whole number. Example: 59.87 becomes 59.
-            fps = (int)((int)(fps * 100) / 100);
+            fps = (int)(fps * 100) / 100;
             timer = 0;
         }
 	}
